@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Biometrics;
 using UnityEngine;
 
 /// <summary>
@@ -13,7 +15,7 @@ public static class Program
         int port = int.Parse(args[0]);
         int seconds = args.Length > 1 ? int.Parse(args[1]) : 10;
 
-        ExampleScene scene = ExampleScene.build(port);
+        ExampleScene scene = ExampleScene.build(port, seconds);
 
         for (int second = 1; second <= seconds; ++second)
         {
@@ -34,7 +36,33 @@ public static class Program
             Console.WriteLine(child.gameObject.name + " active: " + child.gameObject.activeSelf);
         }
 
+        printSamples("LoggerArousal", scene.loggerArousal.getCopyOfSamples());
+        printSamples("LoggerValence", scene.loggerValence.getCopyOfSamples());
+        printSamples("LoggerEmotion", scene.loggerEmotion.getCopyOfSamples());
+        printSamples("LoggerSensorF", scene.loggerSensor.getCopyOfSamples());
+        printSamples("LoggerArousalTimed", scene.loggerArousalTimed.getCopyOfSamples());
+        printSamples("LoggerValenceTimed", scene.loggerValenceTimed.getCopyOfSamples());
+        printSamples("LoggerEmotionTimed", scene.loggerEmotionTimed.getCopyOfSamples());
+        printSamples("LoggerSensorTimeF", scene.loggerSensorTimed.getCopyOfSamples());
+        printCounts("LoggerEmotion", scene.loggerEmotion.getEmotionsAndNumberedCaptured());
+        printCounts("LoggerEmotionTimed", scene.loggerEmotionTimed.getEmotionsAndNumberedCaptured());
+
         // The loggers' threads would keep the process alive, as they would keep Unity's player.
         Environment.Exit(0);
+    }
+
+    private static void printSamples<T>(string logger, List<T> samples)
+    {
+        Console.WriteLine(logger + " samples: " + String.Join(", ", samples));
+    }
+
+    private static void printCounts(string logger, Pair<List<string>, List<int>> emotionsAndCounts)
+    {
+        List<string> counts = new List<string>();
+        for (int i = 0; i < emotionsAndCounts.element1.Count; ++i)
+        {
+            counts.Add(emotionsAndCounts.element1[i] + " " + emotionsAndCounts.element2[i]);
+        }
+        Console.WriteLine(logger + " emotions captured: " + String.Join(", ", counts));
     }
 }
