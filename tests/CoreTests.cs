@@ -10,8 +10,7 @@ public class CoreTests
         using (TestScene test = new TestScene())
         {
             test.scene.activate();
-            test.service.send("Happiness,Sadness,Calm,Rage");
-            test.service.send("ShootingSensor,HeartRate");
+            test.sendLists();
             TestScene.waitUntil(() => test.core.getSensorsDescriptionOrName().Count == 2);
 
             Assert.False(test.core.isReadyToReceiveRequests());

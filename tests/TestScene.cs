@@ -49,9 +49,14 @@ public sealed class TestScene : IDisposable
     public void startCore(string firstReading)
     {
         scene.activate();
+        sendLists();
+        send(firstReading);
+    }
+
+    public void sendLists()
+    {
         service.send("Happiness,Sadness,Calm,Rage");
         service.send("ShootingSensor,HeartRate");
-        send(firstReading);
     }
 
     /// <summary>
