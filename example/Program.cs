@@ -15,6 +15,9 @@ public static class Program
         int port = int.Parse(args[0]);
         int seconds = args.Length > 1 ? int.Parse(args[1]) : 10;
 
+        // Each timed logger's timer stops it on a pool thread that waits out one reading interval;
+        // enough threads let the four stop on time rather than wait for the pool to grow.
+        System.Threading.ThreadPool.SetMinThreads(8, 8);
         ExampleScene scene = ExampleScene.build(port, seconds);
 
         for (int second = 1; second <= seconds; ++second)
