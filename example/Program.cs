@@ -50,7 +50,7 @@ public static class Program
         printCounts("LoggerEmotion", scene.loggerEmotion.getEmotionsAndNumberedCaptured());
         printCounts("LoggerEmotionTimed", scene.loggerEmotionTimed.getEmotionsAndNumberedCaptured());
 
-        // The loggers' threads would keep the process alive, as they would keep Unity's player.
+        // The untimed loggers' threads never end by themselves, so the process is ended here.
         Environment.Exit(0);
     }
 
