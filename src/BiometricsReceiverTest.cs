@@ -34,7 +34,7 @@ class BiometricsReceiverTest : BiometricsReceiver
 
     protected override void SetUpAwake()
     {
-        // Runs after the receiver coroutine has already started.
+        // Runs before the receiver coroutine starts.
         Debug.Log("Awake has been done!");
     }
 }

@@ -21,6 +21,7 @@ public class ReceiverTests
             test.send("Rage,0.1,0.2,300,70");
             Application.PlayFrames(0.3f);
             string[] messages = test.logs.Select(log => log.message).ToArray();
+            Assert.Equal("Awake has been done!", messages[0]);
             Assert.Equal(new[] { "OnUpdateEmotion() triggered: Went from:  to:Calm", "OnUpdateEmotion() triggered: Went from: Calm to:Rage" },
                 messages.Where(message => message.StartsWith("OnUpdateEmotion(")));
             Assert.Contains("OnUpdateValence() triggered!", messages);
@@ -35,6 +36,13 @@ public class ReceiverTests
             Application.PlayFrames(0.2f);
             Assert.Equal(new[] { "OnUpdateArousal() triggered!", "OnUpdateEmotionCOntinous() triggered!", "OnUpdateSensorValues() triggered!" },
                 test.logs.Select(log => log.message).Distinct().OrderBy(message => message));
+
+            receiver.gameObject.SetActive(false);
+            Application.PlayFrames(0.2f);
+            test.logs.Clear();
+            receiver.gameObject.SetActive(true);
+            Application.PlayFrames(0.2f);
+            Assert.Contains("OnUpdateArousal() triggered!", test.logs.Select(log => log.message));
         }
     }
 

@@ -30,6 +30,8 @@ namespace Biometrics
 
         private bool doCoroutine;
 
+        private int receiverRuns;
+
         [SerializeField]
         float secondsBetweenUpdates = 0.16f;
 
@@ -40,14 +42,28 @@ namespace Biometrics
             // core's previous emotion.
             lastReadEmotion = coreComponent.getPreviousEmotion();
 
-            // The coroutine is started before SetUpAwake, so subclasses may stop it there.
-            StartReceiver();
+            // SetUpAwake runs first, so the coroutine's first pass finds the subclass set up.
             SetUpAwake();
+            StartReceiver();
+        }
+
+        // Unity ends the coroutine when the GameObject is deactivated, so polling stops with the
+        // component and starts again when it is enabled.
+        private void OnEnable()
+        {
+            StartReceiver();
+        }
+
+        private void OnDisable()
+        {
+            StopReceiver();
         }
 
         private IEnumerator UpdateBiometricInformation()
         {
-            while (doCoroutine)
+            // A coroutine still waiting from before a StopReceiver ends once a newer one starts.
+            int run = ++receiverRuns;
+            while (doCoroutine && run == receiverRuns)
             {
                 //If receive emotional update every frame
                 if (collectEmotion == EmotionCollectProcess.CONTINUOUS || collectEmotion == EmotionCollectProcess.BOTH)
