@@ -52,7 +52,8 @@ public class LoggerTests
             Assert.Equal(new List<string> { "Calm", "Rage" }, counts.element1);
             Assert.Equal(scene.loggerEmotion.getNumberOfSamples(), counts.element2.Sum());
             scene.loggerArousal.stopCollecting();
-            scene.loggerSensor.stopCollecting();
+            UnityEngine.Object.Destroy(scene.loggerSensor.gameObject);
+            Assert.False(scene.loggerSensor.isCollecting());
         }
     }
 
@@ -65,8 +66,9 @@ public class LoggerTests
             scene.addTimedLoggers(300);
             LoggerArousalTimed noRunTime = scene.add("No run time").AddComponent<LoggerArousalTimed>();
             LoggerSensorTimeF noSensor = scene.add("No sensor").AddComponent<LoggerSensorTimeF>();
-            noSensor.runTimeMilliseconds = 300;
-            foreach (dynamic logger in new object[] { scene.loggerArousalTimed, scene.loggerEmotionTimed, scene.loggerSensorTimed, noSensor })
+            LoggerValenceTimed destroyed = scene.add("Destroyed").AddComponent<LoggerValenceTimed>();
+            noSensor.runTimeMilliseconds = destroyed.runTimeMilliseconds = 300;
+            foreach (dynamic logger in new object[] { scene.loggerArousalTimed, scene.loggerEmotionTimed, scene.loggerSensorTimed, noSensor, destroyed })
             {
                 logger.setMillisecondsBetweenReadings(20);
             }
@@ -81,6 +83,9 @@ public class LoggerTests
             Assert.True(scene.loggerArousalTimed.isCollecting());
             Assert.False(noRunTime.isCollecting());
             Assert.True(test.logged("Logger cannot be executed if runTimeMilliseconds is less or equal to 0.", LogType.Warning));
+            destroyed.startCollectingData();
+            UnityEngine.Object.Destroy(destroyed.gameObject);
+            Assert.False(destroyed.isCollecting());
 
             TestScene.waitUntil(() => !scene.loggerArousalTimed.isCollecting() && !scene.loggerEmotionTimed.isCollecting() &&
                 !scene.loggerSensorTimed.isCollecting());

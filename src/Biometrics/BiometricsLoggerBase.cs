@@ -64,6 +64,13 @@ namespace Biometrics
             }
         }
 
+        // The worker is stopped with the component, so that no thread samples for it once it is
+        // destroyed.
+        private void OnDestroy()
+        {
+            stopCollecting();
+        }
+
         public void stopCollecting()
         {
             if (!keepRunning)
@@ -223,8 +230,9 @@ namespace Biometrics
                 mutex.WaitOne();
 
                 // DISCARD_SAMPLES drops the oldest entry so the list stays at its maximum, e.g.
-                // with a maximum of 1500 the 1501st reading removes index 0.
-                if (reachedMaxSamples && behaviorWhenMaxSamplesReached.Equals(MaximumSamplesBehaviour.DISCARD_SAMPLES))
+                // with a maximum of 1500 the 1501st reading removes index 0. The count is read again
+                // here, since clearSamples may have emptied the list meanwhile.
+                if (samples.Count >= maximumNumberOfSamples && behaviorWhenMaxSamplesReached.Equals(MaximumSamplesBehaviour.DISCARD_SAMPLES))
                 {
                     samples.RemoveAt(0);
                 }

@@ -142,7 +142,7 @@ namespace Biometrics
 
                 mutex.WaitOne();
 
-                if (reachedMaxSamples && behaviorWhenMaxSamplesReached.Equals(MaximumSamplesBehaviour.DISCARD_SAMPLES))
+                if (samples.Count >= maximumNumberOfSamples && behaviorWhenMaxSamplesReached.Equals(MaximumSamplesBehaviour.DISCARD_SAMPLES))
                 {
                     samples.RemoveAt(0);
                 }
@@ -192,6 +192,13 @@ namespace Biometrics
                 auxiliaryThread.Start();
             }
             catch(Exception) { }
+        }
+
+        // The threads and the timer are stopped with the component, so that none samples for it
+        // once it is destroyed.
+        private void OnDestroy()
+        {
+            stopCollectingData();
         }
 
         public void stopCollectingData()
