@@ -1,4 +1,6 @@
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
 using UnityEngine;
 
 namespace UnitySampleAssets.CrossPlatformInput
@@ -6,6 +8,7 @@ namespace UnitySampleAssets.CrossPlatformInput
     [ExecuteInEditMode]
     public class MobileControlRig : MonoBehaviour
     {
+#if UNITY_EDITOR
         /// <summary>
         /// Update runs on build-target changes and every editor tick; OnDisable unhooks both so no
         /// handler outlives the component.
@@ -22,6 +25,7 @@ namespace UnitySampleAssets.CrossPlatformInput
             EditorUserBuildSettings.activeBuildTargetChanged -= Update;
             EditorApplication.update -= Update;
         }
+#endif
 
         private void Update()
         {
