@@ -51,7 +51,7 @@ namespace Biometrics
         private string previousReceivedEvent = String.Empty;
         private Mutex eventAccess;
 
-        private bool isReadyForChecks = false;
+        private volatile bool isReadyForChecks = false;
 
         private float averageAuxiliaryDivision;
 
