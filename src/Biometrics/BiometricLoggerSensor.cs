@@ -69,8 +69,8 @@ namespace Biometrics
         {
             // The lookup waits for the core, so it runs on its own thread to keep Awake and the
             // caller from blocking.
-            Thread auxThread = new Thread(checkSensorExistence_AUX);
-            auxThread.Start();
+            checker = new Thread(checkSensorExistence_AUX);
+            checker.Start();
         }
 
         private void checkSensorExistence_AUX()
@@ -79,6 +79,12 @@ namespace Biometrics
             {
                 // Polls every 10 ms until the core accepts requests.
                 Thread.Sleep(10);
+            }
+
+            // A lookup replaced by a later setSensorToCollect leaves the sensor to the later one.
+            if (Thread.CurrentThread != checker)
+            {
+                return;
             }
 
             int indexOfSensors = BiometricsAuxiliary.findElementInList(coreComponentScript.getSensorsDescriptionOrName(), sensorToLog);
