@@ -107,8 +107,7 @@ namespace Biometrics
 
         protected void Update()
         {
-            // Returns at once; the loop body never repeats.
-            while (!isReadyForChecks)
+            if (!isReadyForChecks)
             {
                 return;
             }
